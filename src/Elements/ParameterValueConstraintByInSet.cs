@@ -1,0 +1,101 @@
+using Talrotro.FunctionBuilder.Common.Tuples;
+using Talrotro.FunctionBuilder.Metadata.Data.Interfaces;
+using Talrotro.FunctionBuilder.Metadata.Elements.Interfaces;
+using Talrotro.FunctionBuilder.Metadata.Interfaces;
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Xml.Serialization;
+
+namespace Talrotro.FunctionBuilder.Metadata.Elements
+{
+  [XmlType(Namespace = "http://talrotro.com/schemas/functionbuilder")]
+  [Serializable]
+  public class ParameterValueConstraintByInSet<T> : ParameterValueConstraintBase<T>
+  {
+    [XmlIgnore]
+    public List<IParameterValueMember<T>> Values { get; set; }
+
+    [XmlElement]
+    public bool IsOptionalMatch { get; set; }
+
+    [XmlArray]
+    public ParameterValueMember<T>[] SerializableParameterValueMembers
+    {
+      get
+      {
+        if (this.Values == null)
+          return (ParameterValueMember<T>[]) null;
+        return this.Values.OfType<ParameterValueMember<T>>().ToArray<ParameterValueMember<T>>();
+      }
+      set
+      {
+        this.Values = value != null ? value.OfType<IParameterValueMember<T>>().ToList<IParameterValueMember<T>>() : (List<IParameterValueMember<T>>) null;
+      }
+    }
+
+    /// <summary>
+    /// Adds one display entry per allowed member, taken from the provider when a provider name is
+    /// set, otherwise from Values, which must not be null.
+    /// </summary>
+    public override void GetDisplayValues(List<KeyDescriptionTuple> displayTuples, string parameterName, IParameterMetadata parameterMetadata, IFunctionData functionData)
+    {
+      if (this.GetRequiresServiceProvider())
+      {
+        ISetProviderService<T> serviceProvider;
+        if (this.TryGetServiceProvider<ISetProviderService<T>>(out serviceProvider))
+        {
+          serviceProvider.GetValuesOfSet(functionData).ToList<IParameterValueMember<T>>().ForEach((Action<IParameterValueMember<T>>) (v => v.GetDisplayValue(displayTuples)));
+          return;
+        }
+        throw new InvalidOperationException(string.Format("Failed to get service provider of type {0}", (object) typeof (ISetProviderService<T>).Name));
+      }
+      this.Values.ForEach((Action<IParameterValueMember<T>>) (v => v.GetDisplayValue(displayTuples)));
+    }
+
+    protected override bool IsValueMatch(T v, IFunctionData functionData = null)
+    {
+      IEnumerable<IParameterValueMember<T>> parameterValueMembers = (IEnumerable<IParameterValueMember<T>>) null;
+      if (this.GetRequiresServiceProvider())
+      {
+        ISetProviderService<T> serviceProvider;
+        if (this.TryGetServiceProvider<ISetProviderService<T>>(out serviceProvider))
+          parameterValueMembers = serviceProvider.GetValuesOfSet(functionData);
+        else
+          throw new InvalidOperationException(string.Format("Failed to get service provider of type {0}", (object) typeof (ISetProviderService<T>).Name));
+      }
+      else
+        parameterValueMembers = (IEnumerable<IParameterValueMember<T>>) this.Values;
+      // With IsOptionalMatch set, any value passes and the set only serves for display; otherwise
+      // at least one member must accept it.
+      if (!this.IsOptionalMatch)
+        return parameterValueMembers.Any<IParameterValueMember<T>>((Func<IParameterValueMember<T>, bool>) (k => k.IsValueMatch(v)));
+      return true;
+    }
+
+    /// <summary>
+    /// IsOptionalMatch also decides whether leaving the parameter empty is allowed.
+    /// </summary>
+    protected override bool IsValueMatch()
+    {
+      return this.IsOptionalMatch;
+    }
+
+    protected override ParameterValueConstraintAbstract CloneUp()
+    {
+      return (ParameterValueConstraintAbstract) new ParameterValueConstraintByInSet<T>();
+    }
+
+    public override object Clone()
+    {
+      ParameterValueConstraintByInSet<T> inSet = base.Clone() as ParameterValueConstraintByInSet<T>;
+      if (inSet == null)
+        throw new InvalidOperationException("Clone failed in ByInSet<T>");
+      // An empty list leaves the clone's Values null rather than empty.
+      if (this.Values != null && this.Values.Any<IParameterValueMember<T>>())
+        inSet.Values = new List<IParameterValueMember<T>>(this.Values.Select<IParameterValueMember<T>, IParameterValueMember<T>>((Func<IParameterValueMember<T>, IParameterValueMember<T>>) (v => (IParameterValueMember<T>) v.Clone())));
+      return (object) inSet;
+    }
+  }
+}
