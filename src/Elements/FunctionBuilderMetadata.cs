@@ -16,7 +16,7 @@ namespace Talrotro.FunctionBuilder.Metadata.Elements
     /// Root metadata object for an Excel product
     /// </summary>
     [Serializable]
-    [XmlType(Namespace = FunctionBuilderConstants.FunctionBuilderMetaDataNamespace)]
+    [XmlType(Namespace = Namespace.TalrotroXmlNamespace)]
     public class FunctionBuilderMetadata : IFunctionBuilderMetadata
     {
         /// <summary>

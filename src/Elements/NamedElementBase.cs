@@ -9,7 +9,7 @@ using System.Xml.Serialization;
 namespace Talrotro.FunctionBuilder.Metadata.Elements
 {
     [Serializable]
-    [XmlType(Namespace = FunctionBuilderConstants.FunctionBuilderMetaDataNamespace)]
+    [XmlType(Namespace = Namespace.TalrotroXmlNamespace)]
     public abstract class NamedElementBase
     {
         protected string _longDescription;

@@ -10,7 +10,7 @@ using System.Xml.Serialization;
 namespace Talrotro.FunctionBuilder.Metadata.Elements
 {
     [Serializable]
-    [XmlType(Namespace = FunctionBuilderConstants.FunctionBuilderMetaDataNamespace)]
+    [XmlType(Namespace = Namespace.TalrotroXmlNamespace)]
     public class ParameterAcceptanceTest : ParameterTestBase, IParameterAcceptanceTest
     {
         public bool MatchesFunctionFlavor(FunctionFlavorEnum? flavor)

@@ -1,14 +1,12 @@
 using Talrotro.FunctionBuilder.Common;
-using Talrotro.FunctionBuilder.Common.FBFunctions;
 using Talrotro.FunctionBuilder.Common.Logging;
 using Talrotro.FunctionBuilder.Common.Tuples;
 using Talrotro.FunctionBuilder.Metadata.Data.Interfaces;
 using Talrotro.FunctionBuilder.Metadata.Di;
 using Talrotro.FunctionBuilder.Metadata.Elements.Interfaces;
 using Talrotro.FunctionBuilder.Metadata.Interfaces;
-using Talrotro.FunctionBuilder.Metadata.Service;
 using Talrotro.FunctionBuilder.Metadata.Utility;
-using Microsoft.Practices.Unity;
+using Unity;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -2,7 +2,6 @@ using System;
 using System.Xml.Serialization;
 using Talrotro.FunctionBuilder.Metadata.Elements;
 using Talrotro.FunctionBuilder.Common.Text;
-using Talrotro.FunctionBuilder.Common.Stereos;
 using System.ComponentModel.Design;
 using Talrotro.FunctionBuilder.Common.Enumerations;
 

@@ -23,6 +23,10 @@ namespace Talrotro.FunctionBuilder.Metadata.Enumerations
         /// <summary>
         /// This parameter will accept some other list of values that is not security/field
         /// </summary>
-        ChainType
+        ChainType,
+        /// <summary>
+        /// Marks no semantics; never matched by a lookup.
+        /// </summary>
+        Invalid
     }
 }

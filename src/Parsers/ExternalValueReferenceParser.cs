@@ -1,7 +1,7 @@
 using System;
 using Talrotro.FunctionBuilder.Common.Enumerations;
 using Talrotro.FunctionBuilder.Common.Parsers;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace Talrotro.FunctionBuilder.Metadata.Parsers
 {

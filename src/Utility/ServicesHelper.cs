@@ -1,7 +1,7 @@
 using System;
 using Talrotro.FunctionBuilder.Common.Logging;
 using Talrotro.FunctionBuilder.Metadata.Di;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace Talrotro.FunctionBuilder.Metadata.Utility
 {

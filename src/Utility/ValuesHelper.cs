@@ -10,7 +10,7 @@ namespace Talrotro.FunctionBuilder.Metadata.Utility
         /// With isMandatory a whitespace-only value does not count, so for example [null, "  "]
         /// gives false. Without it, any non-null value counts, so the same list gives true.
         /// </summary>
-        public static bool HasValue(IEnumerable<IParameterValueData> parameterValues, bool isMandatory)
+        public static bool HasValue(this IEnumerable<IParameterValueData> parameterValues, bool isMandatory)
         {
             if (parameterValues != null)
             {

@@ -5,11 +5,8 @@ using Talrotro.FunctionBuilder.Metadata.Data.Interfaces;
 using System.Xml.Serialization;
 using System.Collections.Generic;
 using Talrotro.FunctionBuilder.Common.Text;
-using Talrotro.FunctionBuilder.Common.Stereos;
-using Microsoft.Practices.ServiceLocation;
-using Microsoft.Practices.Unity;
+using Unity;
 using Talrotro.FunctionBuilder.Common;
-using Talrotro.FunctionBuilder.Metadata.Filters;
 using Talrotro.FunctionBuilder.Metadata.Interfaces;
 
 namespace Talrotro.FunctionBuilder.Metadata.Elements.Interfaces

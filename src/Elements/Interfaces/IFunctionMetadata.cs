@@ -4,13 +4,9 @@ using Talrotro.FunctionBuilder.Common;
 using Talrotro.FunctionBuilder.Common.Enumerations;
 using Talrotro.FunctionBuilder.Common.Tuples;
 using Talrotro.FunctionBuilder.Common.Text;
-using Talrotro.FunctionBuilder.Common.Stereos;
-using Talrotro.FunctionBuilder.Common.Extensions;
 using Talrotro.FunctionBuilder.Metadata.Data.Interfaces;
 using Talrotro.FunctionBuilder.Metadata.Enumerations;
-using Talrotro.FunctionBuilder.Metadata.FbHelp;
 using Talrotro.FunctionBuilder.Metadata.Interfaces;
-using Talrotro.FunctionBuilder.Metadata.Parse;
 using System.Xml;
 
 namespace Talrotro.FunctionBuilder.Metadata.Elements.Interfaces

@@ -5,9 +5,7 @@ using Talrotro.FunctionBuilder.Common.Enumerations;
 using Talrotro.FunctionBuilder.Common.Tuples;
 using Talrotro.FunctionBuilder.Common.Text;
 using Talrotro.FunctionBuilder.Metadata.Data.Interfaces;
-using Talrotro.FunctionBuilder.Metadata.Parse;
-using Microsoft.Practices.ServiceLocation;
-using Microsoft.Practices.Unity;
+using Unity;
 using Talrotro.FunctionBuilder.Common;
 
 namespace Talrotro.FunctionBuilder.Metadata.Elements.Interfaces

@@ -10,10 +10,8 @@ using Talrotro.FunctionBuilder.Common;
 using Talrotro.FunctionBuilder.Common.Text;
 using Talrotro.FunctionBuilder.Metadata.Interfaces;
 using System.Threading.Tasks;
-using Microsoft.Practices.Unity;
-using Talrotro.FunctionBuilder.Common.Stereos;
+using Unity;
 using Talrotro.FunctionBuilder.Metadata.Parsers;
-using Microsoft.Practices.ServiceLocation;
 
 namespace Talrotro.FunctionBuilder.Metadata.Elements.Interfaces
 {
