@@ -113,7 +113,7 @@ namespace Talrotro.FunctionBuilder.Metadata.Data
         /// <summary>
         /// Shallow copy: the error list and parameter dictionary are new containers, but the
         /// ParameterData objects inside are shared with the original, so editing one clone's
-        /// parameter values changes the other. FunctionFlavor is not copied.
+        /// parameter values changes the other.
         /// </summary>
         public FunctionData Clone()
         {
@@ -123,6 +123,7 @@ namespace Talrotro.FunctionBuilder.Metadata.Data
                 CurrentParameterValue = CurrentParameterValue,
                 Errors = new List<MetadataError>(Errors),
                 FunctionMetadata = FunctionMetadata,
+                FunctionFlavor = FunctionFlavor,
                 HostingApp = HostingApp,
                 Parameters = new Dictionary<IParameterMetadata, IParameterData>(Parameters),
                 UniqueIdentifier = UniqueIdentifier,

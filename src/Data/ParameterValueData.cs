@@ -121,21 +121,18 @@ namespace Talrotro.FunctionBuilder.Metadata.Data
         }
 
         /// <summary>
-        /// Types are told apart by testing default(T). For a string T the default is null, so "t is
-        /// string" is false and the string branch is never reached. Only bool T can succeed.
+        /// Converts StringValue to a string or bool T; any other T fails.
         /// </summary>
         public bool TryConvert<T>(out T val)
         {
-            var t = default(T);
-
-            if (t is string)
+            if (typeof(T) == typeof(string))
             {
                 val = (T)Convert.ChangeType(StringValue, typeof(T));
                 return true;
             }
 
             bool parsed;
-            if (t is bool)
+            if (typeof(T) == typeof(bool))
             {
                 if (Boolean.TryParse(StringValue, out parsed))
                 {

@@ -447,7 +447,7 @@ namespace Talrotro.FunctionBuilder.Metadata.Elements
             {
                 ParameterId = pn.Id,
                 ErrorReason = MetadataError.ErrorReasonEnum.UnknownParameterName,
-                TestName = string.Format("Unknown parameter name: {0}", pn),
+                TestName = string.Format("Unknown parameter name: {0}", pn.Id),
             }));
 
             // Every known parameter gets an entry, with null for those not entered, so each
@@ -619,10 +619,16 @@ namespace Talrotro.FunctionBuilder.Metadata.Elements
 
             BbFunctionReturnType = other.BbFunctionReturnType;
             BbHelpId = other.BbHelpId;
+            BbHelpIds = other.BbHelpIds;
+            HintText = other.HintText;
+            ApiRegistryId = other.ApiRegistryId;
+            IsVisible = other.IsVisible;
+            OptionalParameterProviderServiceName = other.OptionalParameterProviderServiceName;
+            CustomFunctionMetadataFilterName = other.CustomFunctionMetadataFilterName;
             IsSupportsFunctionFlavor = other.IsSupportsFunctionFlavor;
             BbFunctionFlags = other.BbFunctionFlags;
-            // The visibility array is shared with the source, not copied. Parameters, on the other
-            // hand, are cloned one by one.
+            // The visibility array and help id dictionary are shared with the source, not copied.
+            // Parameters, on the other hand, are cloned one by one.
             FunctionListVisibilities = other.FunctionListVisibilities;
 
             if (other.Parameters != null)

@@ -728,10 +728,27 @@ namespace Talrotro.FunctionBuilder.Metadata.Elements
         /// <param name="other">The other.</param>
         protected void CloneFrom(ParameterMetadata other)
         {
-            // Only the fields listed below are copied. Fields that are not assigned here keep
-            // their defaults in the clone.
+            // Every property except Parent is copied.
             base.CloneFrom(other);
 
+            BbHelpId = other.BbHelpId;
+            BbHelpIds = other.BbHelpIds;
+            ValueFormatString = other.ValueFormatString;
+            ValueDisplayName = other.ValueDisplayName;
+            FbParameterType = other.FbParameterType;
+            IsDynamic = other.IsDynamic;
+            NoAutocomplete = other.NoAutocomplete;
+            IsUserEnteredValue = other.IsUserEnteredValue;
+            MayHaveEmptyValue = other.MayHaveEmptyValue;
+            IsPerFunctionOverrides = other.IsPerFunctionOverrides;
+            IsNoParseValue = other.IsNoParseValue;
+            AsyncValuesServiceParameters = other.AsyncValuesServiceParameters;
+            OptionalParameterProviderServiceName = other.OptionalParameterProviderServiceName;
+            CustomTokenProcessorName = other.CustomTokenProcessorName;
+            HintProcessorName = other.HintProcessorName;
+            IsFixedValue = other.IsFixedValue;
+            OverloadValue = other.OverloadValue;
+            IsValuesNullable = other.IsValuesNullable;
             PrototypeParameterId = other.PrototypeParameterId;
             ValueType = other.ValueType;
             BbParameterDataType = other.BbParameterDataType;

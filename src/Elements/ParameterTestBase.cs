@@ -191,14 +191,14 @@ namespace Talrotro.FunctionBuilder.Metadata.Elements
 
         /// <summary>
         /// Constraints are deep-cloned and appended to any existing lists, not replacing them, so
-        /// the target should be freshly constructed. TargetParameterSetId and Parent are not
-        /// copied.
+        /// the target should be freshly constructed. Parent is not copied.
         /// </summary>
         protected virtual void CloneFrom(IParameterTestBase parameterTestBase)
         {
             Id = parameterTestBase.Id;
             Name = parameterTestBase.Name;
             TargetParameterId = parameterTestBase.TargetParameterId;
+            TargetParameterSetId = parameterTestBase.TargetParameterSetId;
 
             if (parameterTestBase.SourceParameterValueConstraints != null && parameterTestBase.SourceParameterValueConstraints.Any())
             {

@@ -92,6 +92,7 @@ namespace Talrotro.FunctionBuilder.Metadata.Elements
       ParameterValueConstraintByInSet<T> inSet = base.Clone() as ParameterValueConstraintByInSet<T>;
       if (inSet == null)
         throw new InvalidOperationException("Clone failed in ByInSet<T>");
+      inSet.IsOptionalMatch = this.IsOptionalMatch;
       // An empty list leaves the clone's Values null rather than empty.
       if (this.Values != null && this.Values.Any<IParameterValueMember<T>>())
         inSet.Values = new List<IParameterValueMember<T>>(this.Values.Select<IParameterValueMember<T>, IParameterValueMember<T>>((Func<IParameterValueMember<T>, IParameterValueMember<T>>) (v => (IParameterValueMember<T>) v.Clone())));

@@ -34,6 +34,7 @@ namespace Talrotro.FunctionBuilder.Metadata.Elements
         public override object Clone()
         {
             if (!(base.Clone() is ParameterValueConstraintByMultiple<T> p)) throw new InvalidOperationException("Clone failed in ByMultiple");
+            p.Multiple = Multiple;
             return p;
         }
     }

@@ -94,6 +94,7 @@ namespace Talrotro.FunctionBuilder.Metadata.Elements
         public override object Clone()
         {
             if (!(base.Clone() is ParameterValueConstraintBySubsetInSet<T> p)) throw new InvalidOperationException("Clone failed in ByInSet<T>");
+            p.IsOptionalMatch = IsOptionalMatch;
             if (Values != null)
             {
                 if (Values.Any())
