@@ -62,7 +62,7 @@ namespace Talrotro.FunctionBuilder.Metadata.Tests
         /// <summary>
         /// Entered values by parameter id, as FunctionData.NewFrom takes them.
         /// </summary>
-        public static IFunctionData Data(IFunctionMetadata functionMetadata, params (string Id, object Value)[] values)
+        public static IFunctionData Values(IFunctionMetadata functionMetadata, params (string Id, object Value)[] values)
         {
             return FunctionData.NewFrom(functionMetadata, values.ToDictionary(v => v.Id, v => (IEnumerable<object>)new[] { v.Value }));
         }

@@ -65,5 +65,16 @@ namespace Talrotro.FunctionBuilder.Metadata.Tests
             Assert.Equal("USD", member.PrimaryValue);
             Assert.Equal("US dollar", member.ShortDescription);
         }
+
+        [Fact]
+        public void DescriptionsTravelAsCDataAndLongFallsBackToShort()
+        {
+            var metadata = Build.BuilderMetadata(new FunctionMetadata { Id = "F", ShortDescription = "a < b & c\nnext line", Parameters = new List<IParameterMetadata>() });
+
+            var loaded = RoundTrip(metadata).Get("F");
+
+            Assert.Equal("a < b & c\nnext line", loaded.ShortDescription);
+            Assert.Equal("a < b & c\nnext line", loaded.LongDescription);
+        }
     }
 }
