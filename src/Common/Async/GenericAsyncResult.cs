@@ -13,11 +13,13 @@ namespace Talrotro.FunctionBuilder.Common.Async
             return new GenericAsyncResult<T> { AsyncState = asyncState, Result = result };
         }
 
+        private ManualResetEvent _waitHandle;
+
         public T Result { get; private set; }
 
         public object AsyncState { get; private set; }
 
-        public WaitHandle AsyncWaitHandle => new ManualResetEvent(true);
+        public WaitHandle AsyncWaitHandle => _waitHandle ??= new ManualResetEvent(true);
 
         public bool CompletedSynchronously => true;
 
