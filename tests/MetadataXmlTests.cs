@@ -76,5 +76,19 @@ namespace Talrotro.FunctionBuilder.Metadata.Tests
             Assert.Equal("a < b & c\nnext line", loaded.ShortDescription);
             Assert.Equal("a < b & c\nnext line", loaded.LongDescription);
         }
+
+        [Fact]
+        public void PerFlavorHelpIdsSurviveSaveAndLoad()
+        {
+            var parameter = Build.Optional("Currency");
+            parameter.BbHelpIds = new Dictionary<FunctionFlavorEnum, string> { { FunctionFlavorEnum.Reference, "H-REF" } };
+            var function = Build.Function("PRICE", parameter);
+            function.BbHelpIds = new Dictionary<FunctionFlavorEnum, string> { { FunctionFlavorEnum.Reference, "F-REF" } };
+
+            var loaded = RoundTrip(Build.BuilderMetadata(function)).Get("PRICE");
+
+            Assert.Equal("F-REF", loaded.BbHelpIds[FunctionFlavorEnum.Reference]);
+            Assert.Equal("H-REF", loaded.Parameters.Single().BbHelpIds[FunctionFlavorEnum.Reference]);
+        }
     }
 }

@@ -143,13 +143,14 @@ namespace Talrotro.FunctionBuilder.Metadata.Elements
             }
         }
 
-        // Dictionary is not XML-serializable, so the help ids travel as a list of key/value pairs.
+        // Dictionary is not XML-serializable, so the help ids travel as an array of serializable
+        // key/value pairs.
         [XmlArray]
-        public List<KeyValuePair<FunctionFlavorEnum, string>> SerializableBbHelpIds
+        public SerializableKeyValuePair<FunctionFlavorEnum, string>[] SerializableBbHelpIds
         {
             get
             {
-                return BbHelpIds == null ? null : BbHelpIds.ToList();
+                return BbHelpIds == null ? null : BbHelpIds.Select(kvp => new SerializableKeyValuePair<FunctionFlavorEnum, string> { Key = kvp.Key, Value = kvp.Value }).ToArray();
             }
             set
             {

@@ -5,12 +5,14 @@ using System.Threading.Tasks;
 using System.Xml.Serialization;
 using Talrotro.FunctionBuilder.Common.Async;
 using Talrotro.FunctionBuilder.Common.Enumerations;
+using Talrotro.FunctionBuilder.Common.ExtensionMethods;
 using Talrotro.FunctionBuilder.Common.Tuples;
 using Talrotro.FunctionBuilder.Metadata.Data;
 using Talrotro.FunctionBuilder.Metadata.Data.Interfaces;
 using Talrotro.FunctionBuilder.Metadata.Elements.Interfaces;
 using Talrotro.FunctionBuilder.Metadata.Enumerations;
 using Talrotro.FunctionBuilder.Metadata.Interfaces;
+using Talrotro.FunctionBuilder.Metadata.Tuples;
 using Talrotro.FunctionBuilder.Metadata.Utility;
 
 namespace Talrotro.FunctionBuilder.Metadata.Elements
@@ -340,12 +342,13 @@ namespace Talrotro.FunctionBuilder.Metadata.Elements
         /// Gets or sets the serializable bb help ids.
         /// </summary>
         /// <value>
-        /// The serializable bb help ids.
+        /// The bb help ids as an array of serializable key/value pairs, since Dictionary is not
+        /// XML-serializable.
         /// </value>
         [XmlArray]
-        public List<KeyValuePair<FunctionFlavorEnum, string>> SerializableBbHelpIds
+        public SerializableKeyValuePair<FunctionFlavorEnum, string>[] SerializableBbHelpIds
         {
-            get { return BbHelpIds?.ToList(); }
+            get { return BbHelpIds?.Select(kvp => new SerializableKeyValuePair<FunctionFlavorEnum, string> { Key = kvp.Key, Value = kvp.Value }).ToArray(); }
             set
             {
                 if (value != null)
