@@ -59,6 +59,22 @@ namespace Talrotro.FunctionBuilder.Metadata.Tests
         }
 
         [Fact]
+        public void PrototypeAndConstraintKeepAValueTypeFromAnotherAssembly()
+        {
+            var prototype = Optional("Proto", Accept("Link", new ParameterValueConstraintByInSet<System.Uri>()));
+            prototype.ValueType = typeof(System.Uri);
+            var parameter = Optional("Link");
+            parameter.PrototypeParameterId = "Proto";
+            var metadata = BuilderMetadata(Function("F", parameter));
+            metadata.PrototypeParameters = new List<ParameterMetadata> { prototype };
+
+            var link = metadata.Get("F").Parameters[0];
+
+            Assert.Equal(typeof(System.Uri), link.ValueType);
+            Assert.Equal(typeof(System.Uri), link.AcceptanceTests.Single().SourceParameterValueConstraints[0].ValueType);
+        }
+
+        [Fact]
         public void FunctionDataCloneKeepsTheFlavor()
         {
             var data = new FunctionData { FunctionFlavor = FunctionFlavorEnum.Bulk };

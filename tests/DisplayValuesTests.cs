@@ -109,6 +109,8 @@ namespace Talrotro.FunctionBuilder.Metadata.Tests
             Assert.Equal(new[] { "USD", "EUR", "ANY" }, Keys(currency, data));
             data.CurrentParameterValue = "GBP";
             Assert.Equal(new[] { "EUR", "ANY" }, Keys(currency, data));
+            var (free, freeData) = Currency(Accept("Free", new ParameterValueConstraintByAnthing<string>()));
+            Assert.Empty(Keys(free, freeData));
         }
 
         [Fact]

@@ -43,6 +43,7 @@ namespace Talrotro.FunctionBuilder.Metadata.Tests
             { BbParameterDataTypeEnum.Integer, 5, "5" },
             { BbParameterDataTypeEnum.String, "abc", "abc" },
             { BbParameterDataTypeEnum.DecimalNumber, 7, "7" },
+            { BbParameterDataTypeEnum.DecimalNumber, 2.5m, "2.5" },
             { BbParameterDataTypeEnum.Number, 1.5m, "1.5" },
             { BbParameterDataTypeEnum.Date, "2015-07-03", "2015-07-03" },
             { BbParameterDataTypeEnum.Date, new DateTime(2015, 7, 3), "07/03/2015" },

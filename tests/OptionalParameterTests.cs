@@ -66,15 +66,17 @@ namespace Talrotro.FunctionBuilder.Metadata.Tests
             var bulkOnly = Optional("Rows");
             bulkOnly.FunctionFlavorVisibility = new[] { FunctionFlavorEnum.Bulk };
             var withCurrency = Optional("Fx");
-            withCurrency.VisibilityTests = new List<IParameterAcceptanceTest> { Accept("ShowWithCurrency") };
+            withCurrency.VisibilityTests = new List<IParameterAcceptanceTest> { Accept("HideOnBlankCurrency") };
             withCurrency.VisibilityTests[0].TargetParameterId = "Currency";
             withCurrency.VisibilityTests[0].TargetParameterValueConstraints = new List<IParameterValueConstraintAbstract> { new ParameterValueConstraintByHasValue<string>() };
             var fmd = Price(bulkOnly, withCurrency);
 
-            Assert.Equal(new[] { "Currency", "Date", "Rows" }, Options(fmd, Values(fmd)));
-            Assert.Equal(new[] { "Currency", "Date" }, Options(fmd, Values(fmd), FunctionFlavorEnum.Reference));
+            // A visibility test whose target has not been entered does not apply.
+            Assert.Equal(new[] { "Currency", "Date", "Fx", "Rows" }, Options(fmd, Values(fmd)));
+            Assert.Equal(new[] { "Currency", "Date", "Fx" }, Options(fmd, Values(fmd), FunctionFlavorEnum.Reference));
             Assert.Equal(new[] { "Date", "Fx", "Rows" }, Options(fmd, Values(fmd, ("Currency", "USD")), FunctionFlavorEnum.Bulk));
-            Assert.Equal(new[] { "Date", "Rows" }, Options(fmd, Values(fmd), null, new NoCurrencyFilter()));
+            Assert.Equal(new[] { "Date", "Rows" }, Options(fmd, Values(fmd, ("Currency", "")), FunctionFlavorEnum.Bulk));
+            Assert.Equal(new[] { "Date", "Fx", "Rows" }, Options(fmd, Values(fmd), null, new NoCurrencyFilter()));
         }
 
         [Fact]

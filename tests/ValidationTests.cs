@@ -72,12 +72,16 @@ namespace Talrotro.FunctionBuilder.Metadata.Tests
         }
 
         [Fact]
-        public void MoreValuesThanAllowedIsTooManyValues()
+        public void MoreValuesThanAllowedIsTooManyValuesAndZeroIsUnbounded()
         {
-            var metadata = BuilderMetadata(Function("F", Optional("P", Accept("Never", InSet()))));
-            var data = FunctionData.NewFrom(metadata.Get("F"), new Dictionary<string, IEnumerable<object>> { { "P", new object[] { "a", "b" } } });
+            var parameter = Optional("P", Accept("Never", InSet()));
+            var metadata = BuilderMetadata(Function("F", parameter));
+            var values = new Dictionary<string, IEnumerable<object>> { { "P", new object[] { "a", "b" } } };
 
-            Assert.Equal(MetadataError.ErrorReasonEnum.TooManyValues, metadata.Errors("F", data).Single().ErrorReason);
+            Assert.Equal(MetadataError.ErrorReasonEnum.TooManyValues, metadata.Errors("F", FunctionData.NewFrom(metadata.Get("F"), values)).Single().ErrorReason);
+            parameter.MaxValueCount = 0;
+            parameter.AcceptanceTests.Clear();
+            Assert.Empty(metadata.Errors("F", FunctionData.NewFrom(metadata.Get("F"), values)));
         }
 
         [Theory]
@@ -105,6 +109,11 @@ namespace Talrotro.FunctionBuilder.Metadata.Tests
             var fmd = metadata.Get("F");
 
             Assert.Equal("NeedsDate", metadata.Errors("F", Values(fmd, ("Currency", "USD"))).Single().TestId);
+            Assert.Empty(metadata.Errors("F", Values(fmd, ("Currency", "USD"), ("Date", "2026-01-02"))));
+            // A rejection test whose target is absent from the function's data does not reject.
+            currency.RejectionTests = new List<IParameterRejectionTest> { Reject("NoRate") };
+            currency.RejectionTests[0].TargetParameterId = "Rate";
+            currency.RejectionTests[0].TargetParameterValueConstraints = new List<IParameterValueConstraintAbstract> { new ParameterValueConstraintByNoValue<string>() };
             Assert.Empty(metadata.Errors("F", Values(fmd, ("Currency", "USD"), ("Date", "2026-01-02"))));
         }
 

@@ -37,8 +37,8 @@ namespace Talrotro.FunctionBuilder.Metadata.Data
 
             var rv = new ParameterValueData { ObjectValue = o };
             // The cast in each case must match the runtime type of o, or an InvalidCastException
-            // is thrown. For example, DecimalNumber expects a boxed int and Number a boxed
-            // decimal.
+            // is thrown. For example, Number expects a boxed decimal; DecimalNumber takes any
+            // boxed number that converts to decimal.
             switch (parameterMetadata.BbParameterDataType)
             {
                 case Talrotro.FunctionBuilder.Common.Enumerations.BbParameterDataTypeEnum.Integer:
@@ -48,7 +48,7 @@ namespace Talrotro.FunctionBuilder.Metadata.Data
                     rv.StringValue = (string)o;
                     break;
                 case Talrotro.FunctionBuilder.Common.Enumerations.BbParameterDataTypeEnum.DecimalNumber:
-                    rv.StringValue = ((int)o).ToString();
+                    rv.StringValue = Convert.ToDecimal(o).ToString();
                     break;
                 case Talrotro.FunctionBuilder.Common.Enumerations.BbParameterDataTypeEnum.Number:
                     rv.StringValue = ((decimal)o).ToString();
@@ -59,10 +59,9 @@ namespace Talrotro.FunctionBuilder.Metadata.Data
                     rv.StringValue = o is string ? (string)o : ((DateTime)o).ToShortDateString();
                     break;
                 case Talrotro.FunctionBuilder.Common.Enumerations.BbParameterDataTypeEnum.Datetime:
-                    // A fixed pattern gives a culture-independent result, e.g. 2:05 PM on 3 July
-                    // 2015 gives "07/03/2015 14:05:18". The "/" and ":" separators still follow
-                    // the current culture.
-                    rv.StringValue = ((DateTime)o).ToString("MM/dd/yyyy HH:mm:ss");
+                    // A fixed pattern with the invariant culture gives a culture-independent result,
+                    // e.g. 2:05 PM on 3 July 2015 gives "07/03/2015 14:05:18".
+                    rv.StringValue = ((DateTime)o).ToString("MM/dd/yyyy HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
                     break;
                 case Talrotro.FunctionBuilder.Common.Enumerations.BbParameterDataTypeEnum.Alphanumeric:
                     rv.StringValue = (string)o;

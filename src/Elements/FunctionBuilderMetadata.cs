@@ -153,10 +153,9 @@ namespace Talrotro.FunctionBuilder.Metadata.Elements
         {
             Initialize();
             var errors = new List<string>();
-            // Ids are grouped with case-sensitive equality, while lookups ignore case. So "Sum"
-            // and "SUM" are not reported here.
+            // Ids are grouped ignoring case, as lookups do. So "Sum" and "SUM" are reported here.
             Functions
-                .GroupBy(fmd => fmd.Id, (id, ids) => new IdCountTuple { Id = id, Count = ids.Count() })
+                .GroupBy(fmd => fmd.Id, (id, ids) => new IdCountTuple { Id = id, Count = ids.Count() }, StringComparer.InvariantCultureIgnoreCase)
                 .Where(s => s.Count > 1)
                 .ToList()
                 .ForEach(s => errors.Add($"Duplicate Id: {s.Id}"));

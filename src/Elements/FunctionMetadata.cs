@@ -540,8 +540,8 @@ namespace Talrotro.FunctionBuilder.Metadata.Elements
             runs.Add(trFunction);
             runs.Add(new TextRun {Text = "("});
             bool isFirst = true;
-            // isFirst stays true only when there are no mandatory parameters. It decides whether a
-            // separator is needed before later runs.
+            // isFirst stays true until a parameter run is added. It decides whether a separator is
+            // needed before later runs.
             foreach (var p in Parameters.Where(p => p.IsMandatory))
             {
                 if (isFirst)
@@ -571,6 +571,7 @@ namespace Talrotro.FunctionBuilder.Metadata.Elements
                     runs.Add(new TextRun {Text = ", "});
                 }
                 runs.Add(new TextRun {Text = string.Format("{0}", selectedPmd.DisplayName), Decorations = TextDecorationEnum.Bold | TextDecorationEnum.Underline});
+                isFirst = false;
             }
 
             if (Parameters.Any(p => !p.IsMandatory))

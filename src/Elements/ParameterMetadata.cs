@@ -70,8 +70,9 @@ namespace Talrotro.FunctionBuilder.Metadata.Elements
             {
                 _valueType = value;
                 // Updating ValueTypeName here keeps both properties in step. The name setter in
-                // turn resets _valueType.
-                ValueTypeName = (_valueType ?? typeof(object)).FullName;
+                // turn resets _valueType, from the assembly-qualified name so that a type from
+                // another assembly resolves.
+                ValueTypeName = (_valueType ?? typeof(object)).AssemblyQualifiedName;
             }
         }
 
@@ -543,11 +544,8 @@ namespace Talrotro.FunctionBuilder.Metadata.Elements
             {
                 sourceParameterValueList = new ParameterData(sourceParameter.Values);
 
-                // Check valueCount.
-                if ((MaxValueCount > 0 && sourceParameterValueList.Values.Count > MaxValueCount) ||
-                    (MaxValueCount == 0 &&
-                     sourceParameter.Values.Any() &&
-                     !string.IsNullOrWhiteSpace(sourceParameter.Values.First().StringValue)))
+                // Check valueCount; a MaxValueCount of 0 is unbounded.
+                if (MaxValueCount > 0 && sourceParameterValueList.Values.Count > MaxValueCount)
                 {
                     MetadataError error = new MetadataError
                     {

@@ -159,11 +159,11 @@ namespace Talrotro.FunctionBuilder.Metadata.Elements
                     //A Parameter Test for a specific target Parameter has been specified
                     var parameterMetadata = functionData.Parameters.Keys.FirstOrDefault(k => k.Id == TargetParameterId);
 
-                    // A target parameter absent from the function data yields the opposite of the
-                    // default match.
+                    // A target parameter absent from the function data yields the test type's
+                    // match for an absent target value.
                     if (parameterMetadata == null)
                     {
-                        return !GetDefaultMatch();
+                        return GetIsMatchForAbsentTargetValue();
                     }
                     
                     var targetParameterValue = functionData.Parameters[parameterMetadata];

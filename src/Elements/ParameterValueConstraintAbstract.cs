@@ -29,8 +29,8 @@ namespace Talrotro.FunctionBuilder.Metadata.Elements
             {
                 _valueType = value;
                 // Has no effect beyond the line above, because the ValueTypeName setter resolves
-                // the same name back to the same type.
-                ValueTypeName = (_valueType ?? typeof(object)).FullName;
+                // the assembly-qualified name back to the same type.
+                ValueTypeName = (_valueType ?? typeof(object)).AssemblyQualifiedName;
             }
         }
 

@@ -38,7 +38,7 @@ namespace Talrotro.FunctionBuilder.Metadata.Elements
             }
             else
             {
-                Values
+                Values?
                     .Where(v => v.AppExclusions == null || v.AppExclusions.All(ae => ae != functionData.HostingApp))
                     .ForEach(v => v.GetDisplayValue(displayTuples));
             }

@@ -37,7 +37,7 @@ namespace Talrotro.FunctionBuilder.Metadata.Elements
 
     /// <summary>
     /// Adds one display entry per allowed member, taken from the provider when a provider name is
-    /// set, otherwise from Values, which must not be null.
+    /// set, otherwise from Values, if any.
     /// </summary>
     public override void GetDisplayValues(List<KeyDescriptionTuple> displayTuples, string parameterName, IParameterMetadata parameterMetadata, IFunctionData functionData)
     {
@@ -51,7 +51,7 @@ namespace Talrotro.FunctionBuilder.Metadata.Elements
         }
         throw new InvalidOperationException(string.Format("Failed to get service provider of type {0}", (object) typeof (ISetProviderService<T>).Name));
       }
-      this.Values.ForEach((Action<IParameterValueMember<T>>) (v => v.GetDisplayValue(displayTuples)));
+      this.Values?.ForEach((Action<IParameterValueMember<T>>) (v => v.GetDisplayValue(displayTuples)));
     }
 
     protected override bool IsValueMatch(T v, IFunctionData functionData = null)
@@ -93,8 +93,8 @@ namespace Talrotro.FunctionBuilder.Metadata.Elements
       if (inSet == null)
         throw new InvalidOperationException("Clone failed in ByInSet<T>");
       inSet.IsOptionalMatch = this.IsOptionalMatch;
-      // An empty list leaves the clone's Values null rather than empty.
-      if (this.Values != null && this.Values.Any<IParameterValueMember<T>>())
+      // An empty list gives the clone an empty list.
+      if (this.Values != null)
         inSet.Values = new List<IParameterValueMember<T>>(this.Values.Select<IParameterValueMember<T>, IParameterValueMember<T>>((Func<IParameterValueMember<T>, IParameterValueMember<T>>) (v => (IParameterValueMember<T>) v.Clone())));
       return (object) inSet;
     }

@@ -51,8 +51,8 @@ namespace Talrotro.FunctionBuilder.Metadata.Elements
             }
             else
             {
-                // Throws when no provider is required and Values is null.
-                Values.ForEach(v => v.GetDisplayValue(displayTuples));
+                // Adds nothing when no provider is required and Values is null.
+                Values?.ForEach(v => v.GetDisplayValue(displayTuples));
             }
         }
 
@@ -97,12 +97,8 @@ namespace Talrotro.FunctionBuilder.Metadata.Elements
             p.IsOptionalMatch = IsOptionalMatch;
             if (Values != null)
             {
-                if (Values.Any())
-                {
-                    // Deep copy of members. An empty list is not copied, so the clone keeps
-                    // whatever CloneUp left.
-                    p.Values = Values.Select(v => (IParameterValueMember<T>)v.Clone()).ToList();
-                }
+                // Deep copy of members; an empty list gives the clone an empty list.
+                p.Values = Values.Select(v => (IParameterValueMember<T>)v.Clone()).ToList();
             }
             return p;
         }
