@@ -33,15 +33,15 @@ namespace Talrotro.FunctionBuilder.Metadata.Elements
     {
       if (valuesForThisParameter == null)
         return this.IsValueMatch();
-      List<IParameterValueData> list = valuesForThisParameter.Values.ToList<IParameterValueData>();
+      List<IParameterValueData> list = valuesForThisParameter.Values.ToList();
       IEnumerable<T> val;
       if (this.TryGetIenumerableOfObjectAsIEnumerableOfT(list, out val) && val != null)
       {
-        T[] array = val.ToArray<T>();
-        if (!((IEnumerable<T>) array).Any<T>())
+        T[] array = val.ToArray();
+        if (!array.Any())
           return this.IsValueMatch();
         // Every value must pass; one failing value rejects the parameter.
-        return ((IEnumerable<T>) array).All<T>((Func<T, bool>) (v1 => this.IsValueMatch(v1, functionData)));
+        return array.All(v1 => this.IsValueMatch(v1, functionData));
       }
       if (this.IsAllNulls(list))
         return this.IsValueMatch();
@@ -92,34 +92,34 @@ namespace Talrotro.FunctionBuilder.Metadata.Elements
     {
       if (valuesForThisParameter != null)
       {
-        List<object> list = valuesForThisParameter.Select<IParameterValueData, object>((Func<IParameterValueData, object>) (pv => pv.ObjectValue)).ToList<object>();
+        List<object> list = valuesForThisParameter.Select(pv => pv.ObjectValue).ToList();
         if (list as IEnumerable<T> != null)
         {
           val = list as IEnumerable<T>;
           return true;
         }
-        if (list.All<object>((Func<object, bool>) (a => a is T)))
+        if (list.All(a => a is T))
         {
-          val = list.ConvertAll<T>((Converter<object, T>) (a => (T) a)).AsEnumerable<T>();
+          val = list.ConvertAll(a => (T) a).AsEnumerable();
           return true;
         }
         List<T> listOfTs = new List<T>();
-        valuesForThisParameter.ForEach((Action<IParameterValueData>) (pvd =>
+        valuesForThisParameter.ForEach(pvd =>
         {
           T result;
           if (!pvd.TryConvert<T>(out result))
             return;
           listOfTs.Add(result);
-        }));
+        });
         // Comparing counts is what makes a partial conversion count as failure, e.g. 3 values with
         // 2 converted gives false.
         if (listOfTs.Count == valuesForThisParameter.Count)
         {
-          val = (IEnumerable<T>) listOfTs;
+          val = listOfTs;
           return true;
         }
       }
-      val = (IEnumerable<T>) null;
+      val = null;
       return false;
     }
 
@@ -137,13 +137,13 @@ namespace Talrotro.FunctionBuilder.Metadata.Elements
             throw new InvalidOperationException("The ServiceProviderName is not set.");
           this._serviceProvider = DiContainerProvider.Container.Resolve<TSp>(this.ServiceProviderName);
           if (this._serviceProvider == null)
-            throw new InvalidOperationException(string.Format("Cannot create instance of service for ServiceProviderName = {0}.", (object) this.ServiceProviderName));
+            throw new InvalidOperationException(string.Format("Cannot create instance of service for ServiceProviderName = {0}.", this.ServiceProviderName));
         }
         catch (Exception ex)
         {
           IFbLogger iFbLogger = DiContainerProvider.Container.Resolve<IFbLogger>();
           if (iFbLogger != null)
-            iFbLogger.GetLogger((object) this).ErrorException("Error in TryGetServiceProvider", ex);
+            iFbLogger.GetLogger(this).ErrorException("Error in TryGetServiceProvider", ex);
           serviceProvider = default (TSp);
           return false;
         }
@@ -161,7 +161,7 @@ namespace Talrotro.FunctionBuilder.Metadata.Elements
 
     private bool IsAllNulls(IEnumerable<IParameterValueData> o)
     {
-      return o.All<IParameterValueData>((Func<IParameterValueData, bool>) (a => a.ObjectValue == null));
+      return o.All(a => a.ObjectValue == null);
     }
 
     /// <summary>
@@ -174,7 +174,7 @@ namespace Talrotro.FunctionBuilder.Metadata.Elements
       if (constraintBase == null)
         throw new InvalidOperationException("Clone failed in ParameterValueConstraintBase<T>");
       constraintBase.ServiceProviderName = this.ServiceProviderName;
-      return (object) constraintBase;
+      return constraintBase;
     }
   }
 }

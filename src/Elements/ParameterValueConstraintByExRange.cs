@@ -34,7 +34,7 @@ namespace Talrotro.FunctionBuilder.Metadata.Elements
 
     protected override ParameterValueConstraintAbstract CloneUp()
     {
-      return (ParameterValueConstraintAbstract) new ParameterValueConstraintByExRange<T>();
+      return new ParameterValueConstraintByExRange<T>();
     }
 
     public override object Clone()
@@ -44,7 +44,7 @@ namespace Talrotro.FunctionBuilder.Metadata.Elements
         throw new InvalidOperationException("Clone failed in ByExRange<T>");
       exRange.MinValue = this.MinValue;
       exRange.MaxValue = this.MaxValue;
-      return (object) exRange;
+      return exRange;
     }
   }
 }

@@ -36,7 +36,7 @@ namespace Talrotro.FunctionBuilder.Metadata.Elements
 
     protected override ParameterValueConstraintAbstract CloneUp()
     {
-      return (ParameterValueConstraintAbstract) new ParameterValueConstraintByExRegex<T>();
+      return new ParameterValueConstraintByExRegex<T>();
     }
 
     /// <summary>
@@ -48,7 +48,7 @@ namespace Talrotro.FunctionBuilder.Metadata.Elements
       if (this._regex == null)
       {
         if (string.IsNullOrEmpty(this.RegexString))
-          throw new InvalidOperationException(string.Format("You must set the RegexString before using the {0} class", (object) this.GetType().Name));
+          throw new InvalidOperationException(string.Format("You must set the RegexString before using the {0} class", this.GetType().Name));
         this._regex = new Regex(this.RegexString);
       }
       return this._regex;
@@ -60,7 +60,7 @@ namespace Talrotro.FunctionBuilder.Metadata.Elements
       if (exRegex == null)
         throw new InvalidOperationException("Clone failed in ByExRegex<T>");
       exRegex.RegexString = this.RegexString;
-      return (object) exRegex;
+      return exRegex;
     }
   }
 }

@@ -22,12 +22,12 @@ namespace Talrotro.FunctionBuilder.Metadata.Elements
       get
       {
         if (this.Values == null)
-          return (ParameterValueMember<T>[]) null;
-        return this.Values.OfType<ParameterValueMember<T>>().ToArray<ParameterValueMember<T>>();
+          return null;
+        return this.Values.OfType<ParameterValueMember<T>>().ToArray();
       }
       set
       {
-        this.Values = value != null ? value.OfType<IParameterValueMember<T>>().ToList<IParameterValueMember<T>>() : (List<IParameterValueMember<T>>) null;
+        this.Values = value != null ? value.OfType<IParameterValueMember<T>>().ToList() : null;
       }
     }
 
@@ -37,19 +37,19 @@ namespace Talrotro.FunctionBuilder.Metadata.Elements
     /// </summary>
     protected override bool IsValueMatch(T v, IFunctionData functionData = null)
     {
-      IEnumerable<IParameterValueMember<T>> parameterValueMembers = (IEnumerable<IParameterValueMember<T>>) null;
+      IEnumerable<IParameterValueMember<T>> parameterValueMembers = null;
       if (this.GetRequiresServiceProvider())
       {
         ISetProviderService<T> serviceProvider;
-        if (this.TryGetServiceProvider<ISetProviderService<T>>(out serviceProvider))
+        if (this.TryGetServiceProvider(out serviceProvider))
           parameterValueMembers = serviceProvider.GetValuesOfSet(functionData);
         else
-          throw new InvalidOperationException(string.Format("Failed to get service provider of type {0}", (object) typeof (ISetProviderService<T>).Name));
+          throw new InvalidOperationException(string.Format("Failed to get service provider of type {0}", typeof (ISetProviderService<T>).Name));
       }
       else
-        parameterValueMembers = (IEnumerable<IParameterValueMember<T>>) this.Values;
+        parameterValueMembers = this.Values;
       // A null Values list without a provider throws here; an empty list lets every value pass.
-      return parameterValueMembers.All<IParameterValueMember<T>>((Func<IParameterValueMember<T>, bool>) (k => !k.IsValueMatch(v)));
+      return parameterValueMembers.All(k => !k.IsValueMatch(v));
     }
 
     /// <summary>
@@ -62,7 +62,7 @@ namespace Talrotro.FunctionBuilder.Metadata.Elements
 
     protected override ParameterValueConstraintAbstract CloneUp()
     {
-      return (ParameterValueConstraintAbstract) new ParameterValueConstraintByExSet<T>();
+      return new ParameterValueConstraintByExSet<T>();
     }
 
     public override object Clone()
@@ -73,9 +73,9 @@ namespace Talrotro.FunctionBuilder.Metadata.Elements
       // Members are copied one by one so the clone shares none with the source; an empty list
       // leaves the clone's Values null. The cast fails for members that are not
       // ParameterValueMember<T>.
-      if (this.Values != null && this.Values.Any<IParameterValueMember<T>>())
-        exSet.Values = new List<IParameterValueMember<T>>(this.Values.Select<IParameterValueMember<T>, ParameterValueMember<T>>((Func<IParameterValueMember<T>, ParameterValueMember<T>>) (v => (ParameterValueMember<T>) v.Clone())));
-      return (object) exSet;
+      if (this.Values != null && this.Values.Any())
+        exSet.Values = new List<IParameterValueMember<T>>(this.Values.Select(v => (ParameterValueMember<T>) v.Clone()));
+      return exSet;
     }
   }
 }

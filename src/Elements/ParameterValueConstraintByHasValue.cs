@@ -14,7 +14,7 @@ namespace Talrotro.FunctionBuilder.Metadata.Elements
     /// </summary>
     protected override bool IsValueMatch(T v, IFunctionData functionData)
     {
-      return MetadataUtilityMethods.HasValue<T>(v);
+      return MetadataUtilityMethods.HasValue(v);
     }
 
     /// <summary>
@@ -27,7 +27,7 @@ namespace Talrotro.FunctionBuilder.Metadata.Elements
 
     protected override ParameterValueConstraintAbstract CloneUp()
     {
-      return (ParameterValueConstraintAbstract) new ParameterValueConstraintByHasValue<T>();
+      return new ParameterValueConstraintByHasValue<T>();
     }
 
     public override object Clone()
@@ -35,7 +35,7 @@ namespace Talrotro.FunctionBuilder.Metadata.Elements
       ParameterValueConstraintByHasValue<T> constraintByHasValue = base.Clone() as ParameterValueConstraintByHasValue<T>;
       if (constraintByHasValue == null)
         throw new InvalidOperationException("Clone failed in ByHasValue<T>");
-      return (object) constraintByHasValue;
+      return constraintByHasValue;
     }
   }
 }

@@ -34,7 +34,7 @@ namespace Talrotro.FunctionBuilder.Metadata.Elements
 
     protected override ParameterValueConstraintAbstract CloneUp()
     {
-      return (ParameterValueConstraintAbstract) new ParameterValueConstraintByInRange<T>();
+      return new ParameterValueConstraintByInRange<T>();
     }
 
     public override object Clone()
@@ -44,7 +44,7 @@ namespace Talrotro.FunctionBuilder.Metadata.Elements
         throw new InvalidOperationException("Clone failed in ByInRange<T>");
       inRange.MinValue = this.MinValue;
       inRange.MaxValue = this.MaxValue;
-      return (object) inRange;
+      return inRange;
     }
   }
 }

@@ -35,7 +35,7 @@ namespace Talrotro.FunctionBuilder.Metadata.Elements
 
     protected override ParameterValueConstraintAbstract CloneUp()
     {
-      return (ParameterValueConstraintAbstract) new ParameterValueConstraintByInRegex<T>();
+      return new ParameterValueConstraintByInRegex<T>();
     }
 
     /// <summary>
@@ -47,7 +47,7 @@ namespace Talrotro.FunctionBuilder.Metadata.Elements
       if (this._regex == null)
       {
         if (string.IsNullOrEmpty(this.RegexString))
-          throw new InvalidOperationException(string.Format("You must set the RegexString before using the {0} class", (object) this.GetType().Name));
+          throw new InvalidOperationException(string.Format("You must set the RegexString before using the {0} class", this.GetType().Name));
         this._regex = new Regex(this.RegexString);
       }
       return this._regex;
@@ -59,7 +59,7 @@ namespace Talrotro.FunctionBuilder.Metadata.Elements
       if (inRegex == null)
         throw new InvalidOperationException("Clone failed in ByInRegex<T>");
       inRegex.RegexString = this.RegexString;
-      return (object) inRegex;
+      return inRegex;
     }
   }
 }

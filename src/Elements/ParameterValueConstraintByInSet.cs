@@ -26,12 +26,12 @@ namespace Talrotro.FunctionBuilder.Metadata.Elements
       get
       {
         if (this.Values == null)
-          return (ParameterValueMember<T>[]) null;
-        return this.Values.OfType<ParameterValueMember<T>>().ToArray<ParameterValueMember<T>>();
+          return null;
+        return this.Values.OfType<ParameterValueMember<T>>().ToArray();
       }
       set
       {
-        this.Values = value != null ? value.OfType<IParameterValueMember<T>>().ToList<IParameterValueMember<T>>() : (List<IParameterValueMember<T>>) null;
+        this.Values = value != null ? value.OfType<IParameterValueMember<T>>().ToList() : null;
       }
     }
 
@@ -44,33 +44,33 @@ namespace Talrotro.FunctionBuilder.Metadata.Elements
       if (this.GetRequiresServiceProvider())
       {
         ISetProviderService<T> serviceProvider;
-        if (this.TryGetServiceProvider<ISetProviderService<T>>(out serviceProvider))
+        if (this.TryGetServiceProvider(out serviceProvider))
         {
-          serviceProvider.GetValuesOfSet(functionData).ToList<IParameterValueMember<T>>().ForEach((Action<IParameterValueMember<T>>) (v => v.GetDisplayValue(displayTuples)));
+          serviceProvider.GetValuesOfSet(functionData).ToList().ForEach(v => v.GetDisplayValue(displayTuples));
           return;
         }
-        throw new InvalidOperationException(string.Format("Failed to get service provider of type {0}", (object) typeof (ISetProviderService<T>).Name));
+        throw new InvalidOperationException(string.Format("Failed to get service provider of type {0}", typeof (ISetProviderService<T>).Name));
       }
-      this.Values?.ForEach((Action<IParameterValueMember<T>>) (v => v.GetDisplayValue(displayTuples)));
+      this.Values?.ForEach(v => v.GetDisplayValue(displayTuples));
     }
 
     protected override bool IsValueMatch(T v, IFunctionData functionData = null)
     {
-      IEnumerable<IParameterValueMember<T>> parameterValueMembers = (IEnumerable<IParameterValueMember<T>>) null;
+      IEnumerable<IParameterValueMember<T>> parameterValueMembers = null;
       if (this.GetRequiresServiceProvider())
       {
         ISetProviderService<T> serviceProvider;
-        if (this.TryGetServiceProvider<ISetProviderService<T>>(out serviceProvider))
+        if (this.TryGetServiceProvider(out serviceProvider))
           parameterValueMembers = serviceProvider.GetValuesOfSet(functionData);
         else
-          throw new InvalidOperationException(string.Format("Failed to get service provider of type {0}", (object) typeof (ISetProviderService<T>).Name));
+          throw new InvalidOperationException(string.Format("Failed to get service provider of type {0}", typeof (ISetProviderService<T>).Name));
       }
       else
-        parameterValueMembers = (IEnumerable<IParameterValueMember<T>>) this.Values;
+        parameterValueMembers = this.Values;
       // With IsOptionalMatch set, any value passes and the set only serves for display; otherwise
       // at least one member must accept it.
       if (!this.IsOptionalMatch)
-        return parameterValueMembers.Any<IParameterValueMember<T>>((Func<IParameterValueMember<T>, bool>) (k => k.IsValueMatch(v)));
+        return parameterValueMembers.Any(k => k.IsValueMatch(v));
       return true;
     }
 
@@ -84,7 +84,7 @@ namespace Talrotro.FunctionBuilder.Metadata.Elements
 
     protected override ParameterValueConstraintAbstract CloneUp()
     {
-      return (ParameterValueConstraintAbstract) new ParameterValueConstraintByInSet<T>();
+      return new ParameterValueConstraintByInSet<T>();
     }
 
     public override object Clone()
@@ -95,8 +95,8 @@ namespace Talrotro.FunctionBuilder.Metadata.Elements
       inSet.IsOptionalMatch = this.IsOptionalMatch;
       // An empty list gives the clone an empty list.
       if (this.Values != null)
-        inSet.Values = new List<IParameterValueMember<T>>(this.Values.Select<IParameterValueMember<T>, IParameterValueMember<T>>((Func<IParameterValueMember<T>, IParameterValueMember<T>>) (v => (IParameterValueMember<T>) v.Clone())));
-      return (object) inSet;
+        inSet.Values = new List<IParameterValueMember<T>>(this.Values.Select(v => (IParameterValueMember<T>) v.Clone()));
+      return inSet;
     }
   }
 }

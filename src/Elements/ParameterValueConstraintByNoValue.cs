@@ -14,7 +14,7 @@ namespace Talrotro.FunctionBuilder.Metadata.Elements
     /// </summary>
     protected override bool IsValueMatch(T v, IFunctionData functionData)
     {
-      return MetadataUtilityMethods.NoValue<T>(v);
+      return MetadataUtilityMethods.NoValue(v);
     }
 
     /// <summary>
@@ -27,7 +27,7 @@ namespace Talrotro.FunctionBuilder.Metadata.Elements
 
     protected override ParameterValueConstraintAbstract CloneUp()
     {
-      return (ParameterValueConstraintAbstract) new ParameterValueConstraintByNoValue<T>();
+      return new ParameterValueConstraintByNoValue<T>();
     }
 
     public override object Clone()
@@ -35,7 +35,7 @@ namespace Talrotro.FunctionBuilder.Metadata.Elements
       ParameterValueConstraintByNoValue<T> valueConstraintByNoValue = base.Clone() as ParameterValueConstraintByNoValue<T>;
       if (valueConstraintByNoValue == null)
         throw new InvalidOperationException("Clone failed in ByNoValue<T>");
-      return (object) valueConstraintByNoValue;
+      return valueConstraintByNoValue;
     }
   }
 }
