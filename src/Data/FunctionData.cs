@@ -27,14 +27,14 @@ namespace Talrotro.FunctionBuilder.Metadata.Data
         public static IFunctionData NewFrom(IFunctionMetadata functionMetadata, Dictionary<string, IEnumerable<object>> paramValuesDict)
         {
             var newResult = new FunctionData();
-            ((IFunctionData)newResult).InitializeFrom(functionMetadata, paramValuesDict);
+            newResult.InitializeFrom(functionMetadata, paramValuesDict);
             return newResult;
         }
 
         public static IFunctionData NewFrom(IFunctionMetadata functionMetadata, Dictionary<IParameterMetadata, IEnumerable<object>> paramValuesDict)
         {
             var newResult = new FunctionData();
-            ((IFunctionData)newResult).InitializeFrom(functionMetadata, paramValuesDict);
+            newResult.InitializeFrom(functionMetadata, paramValuesDict);
             return newResult;
         }
 

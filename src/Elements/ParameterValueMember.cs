@@ -31,21 +31,21 @@ namespace Talrotro.FunctionBuilder.Metadata.Elements
     public ParameterValueMember(T primaryValue, IEnumerable<T> synonymValues)
     {
       this.PrimaryValue = primaryValue;
-      this.DisplayName = (object) primaryValue != null ? primaryValue.ToString() : string.Empty;
+      this.DisplayName = primaryValue != null ? primaryValue.ToString() : string.Empty;
       this.SynonymValues = new List<T>(synonymValues);
     }
 
     public ParameterValueMember(T primaryValue, string shortDescription)
     {
       this.PrimaryValue = primaryValue;
-      this.DisplayName = (object) primaryValue != null ? primaryValue.ToString() : string.Empty;
+      this.DisplayName = primaryValue != null ? primaryValue.ToString() : string.Empty;
       this.ShortDescription = shortDescription;
     }
 
     public ParameterValueMember(T primaryValue, IEnumerable<T> synonymValues, string shortDescription)
     {
       this.PrimaryValue = primaryValue;
-      this.DisplayName = (object) primaryValue != null ? primaryValue.ToString() : string.Empty;
+      this.DisplayName = primaryValue != null ? primaryValue.ToString() : string.Empty;
       this.SynonymValues = new List<T>(synonymValues);
       this.ShortDescription = shortDescription;
     }
@@ -59,10 +59,10 @@ namespace Talrotro.FunctionBuilder.Metadata.Elements
       if (this._regexTest != null)
         return this._regexTest.IsMatch(v.ToString());
       // Matching is by the primary value first, then by any synonym.
-      if ((object) this.PrimaryValue != null || !MetadataUtilityMethods.HasValue<T>(v))
+      if (this.PrimaryValue != null || !MetadataUtilityMethods.HasValue(v))
       {
         if (!this.IsEqual(this.PrimaryValue, v))
-          return this.SynonymValues != null && this.SynonymValues.Any<T>((Func<T, bool>) (k => this.IsEqual(k, v)));
+          return this.SynonymValues != null && this.SynonymValues.Any(k => this.IsEqual(k, v));
       }
       return true;
     }
@@ -99,7 +99,7 @@ namespace Talrotro.FunctionBuilder.Metadata.Elements
         this._regexTestString = value;
         // Setting the string compiles the pattern at once, so an invalid pattern throws on
         // assignment, including during XML reading.
-        this._regexTest = value != null ? new Regex(value) : (Regex) null;
+        this._regexTest = value != null ? new Regex(value) : null;
       }
     }
 
@@ -137,24 +137,24 @@ namespace Talrotro.FunctionBuilder.Metadata.Elements
     /// </summary>
     private bool IsEqual(T primaryOrSynonymValue, T testValue)
     {
-      if ((object) primaryOrSynonymValue is string)
+      if (primaryOrSynonymValue is string)
       {
-        string strA = (object) primaryOrSynonymValue as string;
-        string strB = (object) testValue as string;
+        string strA = primaryOrSynonymValue as string;
+        string strB = testValue as string;
         if (strB == null)
           return false;
         return string.Equals(strB, strA, StringComparison.InvariantCultureIgnoreCase);
       }
-      return testValue.Equals((object) primaryOrSynonymValue);
+      return testValue.Equals(primaryOrSynonymValue);
     }
 
     public object Clone()
     {
       // SynonymValues gets a new list, but AppExclusions shares the same array with the source.
-      return (object) new ParameterValueMember<T>()
+      return new ParameterValueMember<T>()
       {
         PrimaryValue = this.PrimaryValue,
-        SynonymValues = this.SynonymValues != null ? new List<T>((IEnumerable<T>) this.SynonymValues) : (List<T>) null,
+        SynonymValues = this.SynonymValues != null ? new List<T>(this.SynonymValues) : null,
         RegexTestString = this.RegexTestString,
         DisplayName = this.DisplayName,
         ShortDescription = this.ShortDescription,
