@@ -282,13 +282,13 @@ namespace Talrotro.FunctionBuilder.Metadata.Elements
         public bool TryParseUserParameterInput_Orig(string userString, out IParameterMetadata parameterMetadata, out string parameterValueString)
         {
             bool hasEqualsSign;
-            string userString0;
+            string parameterIdString;
             // The value string comes straight from the splitter, so it is set even when the name
             // lookup fails.
-            if (ParameterTextParser.SplitUserParameterInput(userString, out hasEqualsSign, out userString0, out parameterValueString))
+            if (ParameterTextParser.SplitUserParameterInput(userString, out hasEqualsSign, out parameterIdString, out parameterValueString))
             {
                 IParameterMetadata pm;
-                if (TryGetParameterMetadata(userString0, out pm, matchAlternativeNames: true))
+                if (TryGetParameterMetadata(parameterIdString, out pm, matchAlternativeNames: true))
                 {
                     parameterMetadata = pm;
                     return true;

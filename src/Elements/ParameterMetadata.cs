@@ -818,10 +818,10 @@ namespace Talrotro.FunctionBuilder.Metadata.Elements
             // each extra application of a prototype adds its names once more.
             if (prototypeParameterMetadata.AlternativeNames != null && prototypeParameterMetadata.AlternativeNames.Length > 0)
             {
-                List<string> tmpAltenativeNames = new List<string>(AlternativeNames ?? new string[0]);
+                List<string> alternativeNames = new List<string>(AlternativeNames ?? new string[0]);
 
-                tmpAltenativeNames.AddRange(prototypeParameterMetadata.AlternativeNames);
-                AlternativeNames = tmpAltenativeNames.ToArray();
+                alternativeNames.AddRange(prototypeParameterMetadata.AlternativeNames);
+                AlternativeNames = alternativeNames.ToArray();
             }
 
             if (ValueType == null)
@@ -990,14 +990,14 @@ namespace Talrotro.FunctionBuilder.Metadata.Elements
                 {
                     foreach (string s in parameters)
                     {
-                        string[] nameVaue = s.Split('=');
+                        string[] nameValue = s.Split('=');
 
-                        if (nameVaue.Length == 2)
+                        if (nameValue.Length == 2)
                         {
                             if (rv == null)
                                 rv = new Dictionary<string, string>();
 
-                            rv.Add(nameVaue[0].Trim(), nameVaue[1].Trim());
+                            rv.Add(nameValue[0].Trim(), nameValue[1].Trim());
                         }
                     }
                 }
